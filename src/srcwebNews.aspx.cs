@@ -35,15 +35,15 @@ public class NewsPage : System.Web.UI.Page
         {
             //设置SEO信息
             string sql0 = "select W_WebSiteName,W_Webtitle,W_WebSiteKeyword,W_WebSiteIntr from config";
-            DataSet ds0 = lorralor.GDS(sql0);
+            DataSet ds0 = DataAccess.GDS(sql0);
             int boardId;
             int.TryParse(Request.QueryString["id"], out boardId);
             string bid = boardId.ToString();
             string sql1 = "select * from type where id=" + bid;
-            DataSet ds1 = lorralor.GDS(sql1);
+            DataSet ds1 = DataAccess.GDS(sql1);
             string cid = ds1.Tables[0].Rows[0]["classid"].ToString();
             string sql2 = "select * from type where id=" + cid;
-            DataSet ds2 = lorralor.GDS(sql2);
+            DataSet ds2 = DataAccess.GDS(sql2);
 
             //页面顶部路径
             Label4.Text = ds2.Tables[0].Rows[0]["class_name"].ToString() + "-> " + ds1.Tables[0].Rows[0]["board_name"].ToString();
@@ -82,7 +82,7 @@ public class NewsPage : System.Web.UI.Page
         }
         PagedDataSource pds = new PagedDataSource();
 
-        pds.DataSource = lorralor.GDS(SQLStr1).Tables[0].DefaultView;
+        pds.DataSource = DataAccess.GDS(SQLStr1).Tables[0].DefaultView;
 
         pds.AllowPaging = true;
 
@@ -127,11 +127,11 @@ public class NewsPage : System.Web.UI.Page
     {
         string SQLStr = "select top 10 id,title,hklick from news order by hklick desc";
 
-        DataList2.DataSource = lorralor.GDS(SQLStr);
+        DataList2.DataSource = DataAccess.GDS(SQLStr);
         DataList2.DataBind();
 
         string SQLSt = "select TOP 6 id,title,picurl from news where picurl<>'' order by id desc";
-        DataSet ds = lorralor.GDS(SQLSt);
+        DataSet ds = DataAccess.GDS(SQLSt);
 
         DataList4.DataSource = ds;
         DataList4.DataBind();

@@ -30,12 +30,12 @@ public class _Class : System.Web.UI.Page
         {
             //设置SEO信息
             string sql0 = "select W_WebSiteName,W_Webtitle,W_WebSiteKeyword,W_WebSiteIntr from config";
-            DataSet ds0 = lorralor.GDS(sql0);
+            DataSet ds0 = DataAccess.GDS(sql0);
             int classId;
             int.TryParse(Request.QueryString["id"], out classId);
             string bid = classId.ToString();
             string sql1 = "select * from type where id=" + bid + "";
-            DataSet ds1 = lorralor.GDS(sql1);
+            DataSet ds1 = DataAccess.GDS(sql1);
 
             //页面顶部路径
             Label4.Text = ds1.Tables[0].Rows[0]["class_name"].ToString();
@@ -58,7 +58,7 @@ public class _Class : System.Web.UI.Page
             {
                 //左边新闻栏目
                 string SQLStr1 = "select TOP 9 * from type where classid=" + bid + " order by id desc";
-                DataSet ds2 = lorralor.GDS(SQLStr1);
+                DataSet ds2 = DataAccess.GDS(SQLStr1);
                 DataList1.DataSource = ds2;
                 DataList1.DataBind();
                 bind2();
@@ -73,11 +73,11 @@ public class _Class : System.Web.UI.Page
         string cid = classId.ToString();
         string SQLStr = "select top 15 id,title,hklick from news where classid=" + cid + " order by hklick desc";
 
-        DataList2.DataSource = lorralor.GDS(SQLStr);
+        DataList2.DataSource = DataAccess.GDS(SQLStr);
         DataList2.DataBind();
 
         string SQLSt = "select TOP 8 id,title,picurl from news where picurl<>'' and classid=" + cid + " order by id desc";
-        DataSet ds = lorralor.GDS(SQLSt);
+        DataSet ds = DataAccess.GDS(SQLSt);
 
         DataList4.DataSource = ds;
         DataList4.DataBind();

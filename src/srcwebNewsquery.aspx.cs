@@ -30,7 +30,7 @@ public class query : System.Web.UI.Page
 
         //设置SEO信息
         string sql = "select W_WebSiteName,W_WebSiteKeyword,W_WebSiteIntr from config";
-        DataSet ds = lorralor.GDS(sql);
+        DataSet ds = DataAccess.GDS(sql);
 
         HtmlHead head = Header;
 
@@ -76,7 +76,7 @@ public class query : System.Web.UI.Page
         }
         PagedDataSource pds = new PagedDataSource();
 
-        pds.DataSource = lorralor.GDS(SQLStr1).Tables[0].DefaultView;
+        pds.DataSource = DataAccess.GDS(SQLStr1).Tables[0].DefaultView;
 
         pds.AllowPaging = true;
 
@@ -122,7 +122,7 @@ public class query : System.Web.UI.Page
     private void bind1()
     {
         string SQLStr = "select * from news";
-        GridView1.DataSource = lorralor.GDS(SQLStr);
+        GridView1.DataSource = DataAccess.GDS(SQLStr);
         GridView1.DataBind();
     }
 
