@@ -101,7 +101,7 @@ public partial class Comment : System.Web.UI.Page //只有在后台代码文件�
     protected void Button1_Click(object sender, EventArgs e)
     {
 
-        if (TextBox2.Text.ToString() != Session["check"].ToString())
+        if (TextBox2.Text.ToString() != Session["CheckCode"].ToString())
         {
             Response.Write("<script>alert('验证码不对！');</script>");
         }
@@ -118,7 +118,7 @@ public partial class Comment : System.Web.UI.Page //只有在后台代码文件�
                 string ip = Request.UserHostAddress;
 
 
-                string SQLStr = "insert into Comment (name,conent,ip,newsid)" + "values('" + Strao + "','" + Stras + "','" + ip + "','" + id + "')";
+                string SQLStr = "insert into Comment (username,conent,ip,newsid)" + "values('" + Strao + "','" + Stras + "','" + ip + "','" + id + "')";
                 DataAccess.Dsql(SQLStr);
 
             }

@@ -17,7 +17,7 @@ public partial class news_show : System.Web.UI.Page //只有在后台代码文�
 
          if (Request.QueryString["id"] == null)
          {
-             Response.Write("<script>alert('ID传输错误！');location.href='index.aspx';</script>");
+             Response.Write("<script>alert('ID传输错误！');location.href='Default.aspx';</script>");
          }
          else
          {

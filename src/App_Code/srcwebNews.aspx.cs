@@ -29,7 +29,7 @@ public class NewsPage : System.Web.UI.Page
     {
         if (Request.QueryString["id"] == null)
         {
-            Response.Write("<script>alert('ID传输错误！');location.href='index.aspx';</script>");
+            Response.Write("<script>alert('ID传输错误！');location.href='Default.aspx';</script>");
         }
         else
         {

@@ -24,7 +24,7 @@ public class _Class : System.Web.UI.Page
 
         if (Request.QueryString["id"] == null)
         {
-            Response.Write("<script>alert('ID传输错误！');location.href='index.aspx';</script>"); 
+            Response.Write("<script>alert('ID传输错误！');location.href='Default.aspx';</script>"); 
         }
         else
         {

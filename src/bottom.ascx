@@ -1,0 +1,3 @@
+<%@ Control Language="C#" Inherits="bottom" %>
+<hr />
+<p><a href="Default.aspx">首页</a> | <a href="login.aspx">管理</a></p>
