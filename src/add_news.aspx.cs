@@ -122,7 +122,7 @@ public partial class admin_add_news : System.Web.UI.Page
                    || type == ".gif"
                    )
                 {
-                    FileUpload1.SaveAs(Server.MapPath("~\\Upload") + "\\" + name);
+                    FileUpload1.SaveAs(Server.MapPath("~/Upload") + "/" + name);
                     TextBox4.Text = "Upload/" + name;
                     Image1.ImageUrl = "~/Upload/" + name;
                     FreeTextBox1.Text = "<img src='/Upload/" + name + "'>" + FreeTextBox1.Text;

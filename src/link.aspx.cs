@@ -66,7 +66,7 @@ public partial class admin_link : System.Web.UI.Page
                    || type == ".gif"
                    )
                 {
-                    FileUpload1.SaveAs(Server.MapPath("~\\Upload") + "\\" + name);
+                    FileUpload1.SaveAs(Server.MapPath("~/Upload") + "/" + name);
                     TextBox3.Text = "~/Upload/" + name;
                 }
                 else

@@ -19,7 +19,7 @@ public partial class admin_update_news : System.Web.UI.Page
             login.RequireAdminSession();
             Page.Title = "修改文章-"+DataAccess.web_name.ToString();
             if(Request.QueryString["id"]==null)
-            {Response.Write("<script>alert('ID传输错误！');location.href='main_manage.aspx';</script>");}
+            {Response.Write("<script>alert('ID传输错误！');location.href='admin_index.aspx';</script>");}
             else
             {
                 string id = Request.QueryString["id"].ToString();
@@ -127,10 +127,10 @@ public partial class admin_update_news : System.Web.UI.Page
                    || type == ".gif"
                    )
                 {
-                    FileUpload1.SaveAs(Server.MapPath("~\\Upload") + "\\" + name);
+                    FileUpload1.SaveAs(Server.MapPath("~/Upload") + "/" + name);
                     TextBox4.Text = "Upload/" + name;
                     Image1.ImageUrl = "~/Upload/" + name;
-                    FreeTextBox1.Text = "<img src='~/news/Upload/" + name + "'>" + FreeTextBox1.Text;
+                    FreeTextBox1.Text = "<img src='/Upload/" + name + "'>" + FreeTextBox1.Text;
                 }
                 else
                 {
