@@ -58,7 +58,7 @@ class SqlServerStandIn
                 {
                     if (type == 0x12) Send(net, PreLoginReply());
                     else if (type == 0x10) Send(net, LoginReply());
-                    else if (type == 0x01) Send(net, Run(Encoding.Unicode.GetString(msg, BitConverter.ToInt32(msg, 0), msg.Length - BitConverter.ToInt32(msg, 0)), new Dictionary<string, object>()));
+                    else if (type == 0x01) Send(net, Run(Encoding.Unicode.GetString(msg).Substring(BitConverter.ToInt32(msg, 0) / 2), new Dictionary<string, object>()));
                     else if (type == 0x03) Send(net, Rpc(msg));
                     else if (type == 0x06) { var o = new BinaryWriter(new MemoryStream()); Done(o, 0x20, 0, 0); Send(net, o); }
                 }

@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// 输入过滤：去掉输入中的HTML标记
+/// 输入过滤：把输入中的HTML标记转成实体
 /// </summary>
 public class InputFilter
 {
