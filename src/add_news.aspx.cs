@@ -15,9 +15,9 @@ public partial class admin_add_news : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         Page.Title = "添加文章-"+DataAccess.web_name.ToString();
+        login.RequireAdminSession();
         if (!IsPostBack)
         {
-            login.RequireAdminSession();
             BindClass();
             BindItem();
         }
@@ -89,18 +89,16 @@ public partial class admin_add_news : System.Web.UI.Page
             catch
             {
                 Label1.Text = "<div class=\"boxdiv\">提交失败！</div>";
+                return;
             }
-            finally
-            {
-                Label1.Text = "<div class=\"boxdiv\">提交成功！</div>";
-                TextBox4.Text = null;
-                TextBox1.Text = null;
-                TextBox2.Text = null;
-                TextBox3.Text = null;
-                FreeTextBox1.Text = null;
-                Image1.ImageUrl = "~/images/nonebig.gif";
-                Response.Redirect("admin_news.aspx");
-            }
+            Label1.Text = "<div class=\"boxdiv\">提交成功！</div>";
+            TextBox4.Text = null;
+            TextBox1.Text = null;
+            TextBox2.Text = null;
+            TextBox3.Text = null;
+            FreeTextBox1.Text = null;
+            Image1.ImageUrl = "~/images/nonebig.gif";
+            Response.Redirect("admin_news.aspx");
         }
 
     }

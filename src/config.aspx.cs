@@ -14,6 +14,7 @@ public partial class config : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         Page.Title = "网站配置-"+DataAccess.web_name.ToString();
+        login.RequireAdminSession();
         if (!IsPostBack)
         {
             string sql = "select * from config";

@@ -14,6 +14,7 @@ public partial class admin_link : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         Page.Title = "友情连接-"+DataAccess.web_name.ToString();
+        login.RequireAdminSession();
         if (!IsPostBack)
         {
             Bind();

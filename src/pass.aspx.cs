@@ -14,6 +14,7 @@ public partial class admin_pass : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         Page.Title = "管理密码-"+DataAccess.web_name.ToString();
+        login.RequireAdminSession();
         if (!IsPostBack)
         {
             Bind();

@@ -14,9 +14,9 @@ public partial class admin_update_news : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
+        login.RequireAdminSession();
         if (!IsPostBack)
         {
-            login.RequireAdminSession();
             Page.Title = "修改文章-"+DataAccess.web_name.ToString();
             if(Request.QueryString["id"]==null)
             {Response.Write("<script>alert('ID传输错误！');location.href='admin_index.aspx';</script>");}
@@ -27,6 +27,11 @@ public partial class admin_update_news : System.Web.UI.Page
                 int.TryParse(id, out newsId);
                 string sql = "select * from news where id=" + newsId;
                 DataSet ds = DataAccess.GDS(sql);
+                if (ds.Tables[0].Rows.Count == 0)
+                {
+                    Response.Write("<script>alert('ID传输错误！');location.href='admin_index.aspx';</script>");
+                    return;
+                }
                 TextBox1.Text = ds.Tables[0].Rows[0]["title"].ToString();
                 TextBox2.Text = ds.Tables[0].Rows[0]["oSource"].ToString();
                 TextBox3.Text = ds.Tables[0].Rows[0]["oAuthor"].ToString();
@@ -105,11 +110,9 @@ public partial class admin_update_news : System.Web.UI.Page
             catch
             {
                 Label1.Text = "<div class=\"boxdiv\">提交失败！</div>";
+                return;
             }
-            finally
-            {
-                Response.Write("<script>alert('修改成功！');location.href='admin_news.aspx';</script>");
-            }
+            Response.Write("<script>alert('修改成功！');location.href='admin_news.aspx';</script>");
         }
     }
     protected void Button2_Click(object sender, EventArgs e)

@@ -37,9 +37,10 @@ class SqlServerStandIn
         }
     }
 
-    // T-SQL to SQLite: identity keys, getdate(), and "select top n ..." as "select ... limit n".
+    // T-SQL to SQLite: identity keys, nvarchar(n) lengths, getdate(), and "select top n ..." as "select ... limit n".
     static string Translate(string sql)
     {
+        sql = Regex.Replace(sql, @"\b(\w+)\s+nvarchar\s*\(\s*(\d+)\s*\)", "$1 nvarchar($2) check(length($1) <= $2)", RegexOptions.IgnoreCase);
         sql = Regex.Replace(sql, @"\bint\s+identity\s*\(\s*1\s*,\s*1\s*\)\s+primary\s+key", "integer primary key autoincrement", RegexOptions.IgnoreCase);
         sql = Regex.Replace(sql, @"\bgetdate\s*\(\s*\)", "datetime('now','localtime')", RegexOptions.IgnoreCase);
         return Regex.Replace(sql, @"^\s*select\s+top\s+(\d+)\s+(.*?)[\s;]*$", "select $2 limit $1", RegexOptions.IgnoreCase | RegexOptions.Singleline);

@@ -45,8 +45,16 @@ public class AdminTests
     public void AdminPagesSendAVisitorWithoutASessionToLogin()
     {
         var browser = new Browser();
-        foreach (string page in new[] { "admin_news.aspx", "add_news.aspx", "update_news.aspx?id=1" })
+        foreach (string page in new[] { "admin_news.aspx", "add_news.aspx", "update_news.aspx?id=1", "config.aspx", "link.aspx", "pass.aspx" })
             Assert.Contains("alert('对不起,你还没有登陆!'); this.location.href='login.aspx';", browser.Get(page));
+        var admin = LogIn();
+        foreach (string page in new[] { "add_news.aspx", "update_news.aspx?id=9" })
+        {
+            admin.Get(page);
+            browser = new Browser { Html = admin.Html, Url = admin.Url };
+            Assert.Contains("alert('对不起,你还没有登陆!')", browser.Post(Click("Button1", "TextBox1", "未登录时提交")));
+        }
+        Assert.DoesNotContain("未登录时提交", admin.Get("admin_news.aspx"));
     }
 
     [Fact]
@@ -58,7 +66,10 @@ public class AdminTests
         string html = browser.Post(Click("Button2"), "FileUpload1", Png);
         string picture = Regex.Match(html, "value=\"(Upload/\\d+\\.png)\"").Groups[1].Value;
         Assert.Equal(Png, new HttpClient().GetByteArrayAsync(Site.Root + picture).Result);
-        html = browser.Post(Click("Button1", "TextBox1", "手机新品图集", "TextBox3", "记者", "TextBox2", "本站"));
+        html = browser.Post(Click("Button1", "TextBox1", "手机新品图集", "TextBox3", new string('长', 51), "TextBox2", "本站"));
+        Assert.Contains("提交失败", html);
+        Assert.Contains("value=\"" + picture + "\"", html);
+        html = browser.Post(Click("Button1", "TextBox3", "记者"));
         string id = Regex.Match(html, "update_news.aspx\\?id=(\\d+)\">手机新品图集<").Groups[1].Value;
 
         Assert.Matches("<a href=\"NewsShow.aspx\\?id=" + id + "\"><img [^>]*src=\"" + picture + "\"", Home());
@@ -73,7 +84,9 @@ public class AdminTests
         var browser = LogIn();
         Assert.Contains("value=\"春运客流创新高\"", browser.Get("update_news.aspx?id=10"));
         browser.Post(Click("Button2"), "FileUpload1", Png);
-        Assert.Contains("alert('修改成功！');location.href='admin_news.aspx';", browser.Post(Click("Button1", "TextBox1", "春运客流再创新高")));
+        Assert.DoesNotContain("修改成功", browser.Post(Click("Button1", "TextBox3", new string('长', 51))));
+        Assert.Contains("提交失败", browser.Html);
+        Assert.Contains("alert('修改成功！');location.href='admin_news.aspx';", browser.Post(Click("Button1", "TextBox1", "春运客流再创新高", "TextBox3", "记者")));
         string html = browser.Get("NewsShow.aspx?id=10");
         Assert.Contains("<h1>春运客流再创新高</h1>", html);
         Assert.Contains("国内新闻 -> 时政", html);
