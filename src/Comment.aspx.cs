@@ -23,6 +23,11 @@ public partial class Comment : System.Web.UI.Page //只有在后台代码文件�
 
         DataSet ds = DataAccess.GDS(strsql);
 
+        if (ds.Tables[0].Rows.Count == 0)
+        {
+            Response.Write("<script>alert('ID传输错误！');location.href='Default.aspx';</script>");
+            return;
+        }
         Page.Title=ds.Tables[0].Rows[0]["title"].ToString() + "-全部评论";
         
             HyperLink1.Text = ds.Tables[0].Rows[0]["title"].ToString();//新闻标题
@@ -101,7 +106,7 @@ public partial class Comment : System.Web.UI.Page //只有在后台代码文件�
     protected void Button1_Click(object sender, EventArgs e)
     {
 
-        if (TextBox2.Text.ToString() != Session["CheckCode"].ToString())
+        if (TextBox2.Text.ToString() != (string)Session["CheckCode"])
         {
             Response.Write("<script>alert('验证码不对！');</script>");
         }

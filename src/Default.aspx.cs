@@ -90,7 +90,7 @@ public partial class _Default : System.Web.UI.Page
 
     protected void Button1_Click(object sender, EventArgs e)
     {
-        Response.Redirect("query.aspx?id=" + DropDownList1.SelectedItem.Value + "&nid=" + TextBox1.Text + "");
+        Response.Redirect("query.aspx?id=" + DropDownList1.SelectedItem.Value + "&nid=" + Server.UrlEncode(TextBox1.Text) + "");
     }
     /// <summary>
     /// 截取字符串

@@ -28,6 +28,11 @@ public partial class news_show : System.Web.UI.Page //只有在后台代码文�
              Auther = int.Parse(Request.QueryString["id"]).ToString();
              string sqlNews = "select * from news where id=" + Auther;
              DataSet datasetNews = DataAccess.GDS(sqlNews);
+             if (datasetNews.Tables[0].Rows.Count == 0)
+             {
+                 Response.Write("<script>alert('ID传输错误！');location.href='Default.aspx';</script>");
+                 return;
+             }
              string classid = datasetNews.Tables[0].Rows[0]["classid"].ToString();
              string boardid = datasetNews.Tables[0].Rows[0]["boardid"].ToString();
 
@@ -213,7 +218,7 @@ public partial class news_show : System.Web.UI.Page //只有在后台代码文�
     //发表评论
     protected void Button1_Click(object sender, EventArgs e)
     {
-        if (TextBox2.Text.ToString() != Session["CheckCode"].ToString())
+        if (TextBox2.Text.ToString() != (string)Session["CheckCode"])
         {
             Response.Write("<script>alert('验证码不对！');</script>");
         }

@@ -48,6 +48,12 @@ public class VisitorTests
         string html = browser.Post(new Dictionary<string, string> { { "TextBox1", "路人" }, { "TextBox3", "不会出现" }, { "TextBox2", code + "1" }, { "Button1", "发表评论" } });
         Assert.Contains("alert('验证码不对！')", html);
         Assert.DoesNotContain("不会出现", browser.Get("Comment.aspx?id=2"));
+        foreach (string page in new[] { "NewsShow.aspx?id=2", "Comment.aspx?id=2" })
+        {
+            browser = new Browser();
+            browser.Get(page);
+            Assert.Contains("alert('验证码不对！')", browser.Post(new Dictionary<string, string> { { "TextBox1", "路人" }, { "TextBox3", "不会出现" }, { "TextBox2", "" }, { "Button1", "发表评论" } }));
+        }
     }
 
     [Fact]
@@ -115,10 +121,10 @@ public class VisitorTests
     }
 
     [Fact]
-    public void PagesWithoutAnIdSendTheVisitorHome()
+    public void PagesWithoutAKnownIdSendTheVisitorHome()
     {
         var browser = new Browser();
-        foreach (string page in new[] { "NewsShow.aspx", "Class.aspx", "News.aspx" })
+        foreach (string page in new[] { "NewsShow.aspx", "Class.aspx", "News.aspx", "NewsShow.aspx?id=999" })
             Assert.Contains("alert('ID传输错误！');location.href='Default.aspx';", browser.Get(page));
     }
 }

@@ -19,7 +19,7 @@ public class search : UserControl
 
     protected void Button1_Click(object sender, EventArgs e)
     {
-        Response.Redirect("query.aspx?id=" + DropDownList1.SelectedItem.Value + "&nid=" + TextBox1.Text + "");
+        Response.Redirect("query.aspx?id=" + DropDownList1.SelectedItem.Value + "&nid=" + Server.UrlEncode(TextBox1.Text) + "");
     }
 }
 

@@ -41,6 +41,11 @@ public class NewsPage : System.Web.UI.Page
             string bid = boardId.ToString();
             string sql1 = "select * from type where id=" + bid;
             DataSet ds1 = DataAccess.GDS(sql1);
+            if (ds1.Tables[0].Rows.Count == 0)
+            {
+                Response.Write("<script>alert('ID传输错误！');location.href='Default.aspx';</script>");
+                return;
+            }
             string cid = ds1.Tables[0].Rows[0]["classid"].ToString();
             string sql2 = "select * from type where id=" + cid;
             DataSet ds2 = DataAccess.GDS(sql2);
@@ -97,9 +102,7 @@ public class NewsPage : System.Web.UI.Page
         Label3.Text = Pjs + "条)";
 
         int CurrentPage;
-        if (Request.QueryString["Page"] != null)
-            CurrentPage = Convert.ToInt32(Request.QueryString["Page"]);
-        else
+        if (!int.TryParse(Request.QueryString["Page"], out CurrentPage) || CurrentPage < 1)
             CurrentPage = 1;
         pds.CurrentPageIndex = CurrentPage - 1;//PageIndex是从零开始的
         Label1.Text = "第" + CurrentPage.ToString() + "页";

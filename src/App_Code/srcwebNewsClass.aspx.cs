@@ -36,6 +36,11 @@ public class _Class : System.Web.UI.Page
             string bid = classId.ToString();
             string sql1 = "select * from type where id=" + bid + "";
             DataSet ds1 = DataAccess.GDS(sql1);
+            if (ds1.Tables[0].Rows.Count == 0)
+            {
+                Response.Write("<script>alert('ID传输错误！');location.href='Default.aspx';</script>");
+                return;
+            }
 
             //页面顶部路径
             Label4.Text = ds1.Tables[0].Rows[0]["class_name"].ToString();

@@ -91,13 +91,11 @@ public class query : System.Web.UI.Page
         Label3.Text = Pjs + "条)";
 
         int CurrentPage;
-        if (Request.QueryString["Page"] != null)
-            CurrentPage = Convert.ToInt32(Request.QueryString["Page"]);
-        else
+        if (!int.TryParse(Request.QueryString["Page"], out CurrentPage) || CurrentPage < 1)
             CurrentPage = 1;
         pds.CurrentPageIndex = CurrentPage - 1;//PageIndex是从零开始的
         Label1.Text = "第" + CurrentPage.ToString() + "页";
-        string nid = Request.QueryString["nid"].ToString();
+        string nid = Server.UrlEncode(Request.QueryString["nid"]);
         if (!pds.IsFirstPage)
         {
 
