@@ -26,7 +26,11 @@ class SqlServerStandIn
         db = new SqliteConnection("Data Source=" + args[1]);
         db.Open();
         if (fresh)
-            using (var cmd = new SqliteCommand(Translate(File.ReadAllText(args[2])), db)) cmd.ExecuteNonQuery();
+        {
+            // The schema's nvarchar(n) columns refuse longer text, as SQL Server's do.
+            string schema = Regex.Replace(File.ReadAllText(args[2]), @"\b(\w+)\s+nvarchar\s*\(\s*(\d+)\s*\)", "$1 nvarchar($2) check(length($1) <= $2)", RegexOptions.IgnoreCase);
+            using (var cmd = new SqliteCommand(Translate(schema), db)) cmd.ExecuteNonQuery();
+        }
         var listener = new TcpListener(IPAddress.Loopback, int.Parse(args[0]));
         listener.Start();
         Console.WriteLine("SQL Server stand-in on 127.0.0.1:" + args[0] + ", database " + args[1]);
@@ -37,10 +41,9 @@ class SqlServerStandIn
         }
     }
 
-    // T-SQL to SQLite: identity keys, nvarchar(n) lengths, getdate(), and "select top n ..." as "select ... limit n".
+    // T-SQL to SQLite: identity keys, getdate(), and "select top n ..." as "select ... limit n".
     static string Translate(string sql)
     {
-        sql = Regex.Replace(sql, @"\b(\w+)\s+nvarchar\s*\(\s*(\d+)\s*\)", "$1 nvarchar($2) check(length($1) <= $2)", RegexOptions.IgnoreCase);
         sql = Regex.Replace(sql, @"\bint\s+identity\s*\(\s*1\s*,\s*1\s*\)\s+primary\s+key", "integer primary key autoincrement", RegexOptions.IgnoreCase);
         sql = Regex.Replace(sql, @"\bgetdate\s*\(\s*\)", "datetime('now','localtime')", RegexOptions.IgnoreCase);
         return Regex.Replace(sql, @"^\s*select\s+top\s+(\d+)\s+(.*?)[\s;]*$", "select $2 limit $1", RegexOptions.IgnoreCase | RegexOptions.Singleline);
