@@ -116,14 +116,14 @@ public partial class Comment : System.Web.UI.Page //只有在后台代码文件�
             {
                 string id = int.Parse(Request.QueryString["id"]).ToString();
 
-                string Strao = repHtml(FilterBadWords(TextBox1.Text.ToString()));
-                string Stras = repHtml(FilterBadWords(TextBox3.Text.ToString()));
+                string username = repHtml(FilterBadWords(TextBox1.Text.ToString()));
+                string content = repHtml(FilterBadWords(TextBox3.Text.ToString()));
                 //获取用户IP
 
                 string ip = Request.UserHostAddress;
 
 
-                string SQLStr = "insert into Comment (username,conent,ip,newsid)" + "values('" + Strao + "','" + Stras + "','" + ip + "','" + id + "')";
+                string SQLStr = "insert into Comment (username,conent,ip,newsid)" + "values('" + username + "','" + content + "','" + ip + "','" + id + "')";
                 DataAccess.Dsql(SQLStr);
 
             }

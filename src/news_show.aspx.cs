@@ -11,7 +11,7 @@ using System.Data.SqlClient;
 
 public partial class news_show : System.Web.UI.Page //只有在后台代码文件中显示声明类
 {
-    private String Auther; //文章的ID
+    private String newsId; //文章的ID
     protected void Page_Load(object sender, EventArgs e)
     {
 
@@ -25,8 +25,8 @@ public partial class news_show : System.Web.UI.Page //只有在后台代码文�
              DataSet dss = DataAccess.GDS(strsql);
 
 
-             Auther = int.Parse(Request.QueryString["id"]).ToString();
-             string sqlNews = "select * from news where id=" + Auther;
+             newsId = int.Parse(Request.QueryString["id"]).ToString();
+             string sqlNews = "select * from news where id=" + newsId;
              DataSet datasetNews = DataAccess.GDS(sqlNews);
              if (datasetNews.Tables[0].Rows.Count == 0)
              {
@@ -43,7 +43,7 @@ public partial class news_show : System.Web.UI.Page //只有在后台代码文�
              string SqlBoard = "select * from type where id=" + boardid;
              DataSet datasetBoard = DataAccess.GDS(SqlBoard);
 
-             string SqlNews2 = "select title from news where id=" + Auther;
+             string SqlNews2 = "select title from news where id=" + newsId;
              DataSet datasetNews2 = DataAccess.GDS(SqlNews2);
              string title = datasetNews2.Tables[0].Rows[0]["title"].ToString();
 
@@ -90,7 +90,7 @@ public partial class news_show : System.Web.UI.Page //只有在后台代码文�
     /// </summary>
     private void bind1()
     {
-        string strsql = "select * from news where id = " + Auther;
+        string strsql = "select * from news where id = " + newsId;
         Repeater1.DataSource = DataAccess.GDS(strsql);
         Repeater1.DataBind(); 
     }
@@ -101,7 +101,7 @@ public partial class news_show : System.Web.UI.Page //只有在后台代码文�
 
     private void bind2()
     {
-        string strsql = "update news set hklick=hklick + 1 where id = " + Auther;
+        string strsql = "update news set hklick=hklick + 1 where id = " + newsId;
         DataAccess.Dsql(strsql);
     }
     //统计每类文章总数
@@ -229,13 +229,13 @@ public partial class news_show : System.Web.UI.Page //只有在后台代码文�
 
                 string id = int.Parse(Request.QueryString["id"]).ToString();
 
-                string Strao = repHtml(FilterBadWords(TextBox1.Text.ToString()));
-                string Stras = repHtml(FilterBadWords(TextBox3.Text.ToString()));
+                string username = repHtml(FilterBadWords(TextBox1.Text.ToString()));
+                string content = repHtml(FilterBadWords(TextBox3.Text.ToString()));
                 //获取用户IP
 
                 string ip = Request.UserHostAddress;
 
-                string SQLStr = "insert into Comment (username,conent,ip,newsid)" + "values('" + Strao + "','" + Stras + "','" + ip + "','" + id + "')";
+                string SQLStr = "insert into Comment (username,conent,ip,newsid)" + "values('" + username + "','" + content + "','" + ip + "','" + id + "')";
                 DataAccess.Dsql(SQLStr);
                 string sqlpinlun = "update news set pinglun=pinglun+1 where id=" + id + "";
                 DataAccess.Dsql(sqlpinlun);

@@ -37,7 +37,7 @@ public partial class admin_update_news : System.Web.UI.Page
                 TextBox3.Text = ds.Tables[0].Rows[0]["oAuthor"].ToString();
                 BindClasses();
                 DropDownList1.SelectedValue = ds.Tables[0].Rows[0]["classid"].ToString();
-                Dros();
+                BindItem();
                 DropDownList2.SelectedValue = ds.Tables[0].Rows[0]["BoardID"].ToString();
                 if (ds.Tables[0].Rows[0]["picurl"].ToString() == "")
                 {
@@ -64,7 +64,7 @@ public partial class admin_update_news : System.Web.UI.Page
         DropDownList1.DataBind();
     }
 
-    public void Dros()
+    public void BindItem()
     {
         int classId;
         int.TryParse(DropDownList1.SelectedValue, out classId);
@@ -77,7 +77,7 @@ public partial class admin_update_news : System.Web.UI.Page
     }
     protected void DropDownList1_SelectedIndexChanged(object sender, EventArgs e)
     {
-        Dros();
+        BindItem();
     }
     protected void Button1_Click(object sender, EventArgs e)
     {

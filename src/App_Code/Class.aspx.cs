@@ -33,8 +33,8 @@ public class _Class : System.Web.UI.Page
             DataSet ds0 = DataAccess.GDS(sql0);
             int classId;
             int.TryParse(Request.QueryString["id"], out classId);
-            string bid = classId.ToString();
-            string sql1 = "select * from type where id=" + bid + "";
+            string cid = classId.ToString();
+            string sql1 = "select * from type where id=" + cid + "";
             DataSet ds1 = DataAccess.GDS(sql1);
             if (ds1.Tables[0].Rows.Count == 0)
             {
@@ -62,7 +62,7 @@ public class _Class : System.Web.UI.Page
             if (!IsPostBack)
             {
                 //左边新闻栏目
-                string SQLStr1 = "select TOP 9 * from type where classid=" + bid + " order by id desc";
+                string SQLStr1 = "select TOP 9 * from type where classid=" + cid + " order by id desc";
                 DataSet ds2 = DataAccess.GDS(SQLStr1);
                 DataList1.DataSource = ds2;
                 DataList1.DataBind();
