@@ -45,7 +45,7 @@ public partial class Comment : System.Web.UI.Page //只有在后台代码文件�
 
                 string newsCount = "select Count(ID) As newsid from Comment Where newsid='" + id + "'";
 
-                string newsid = TotalArticle(newsCount).ToString();
+                string newsid = TotalArticle(newsCount);
                 Label12.Text = "共有评论:" + newsid + "条";
 
                 //连接数据库
@@ -106,7 +106,7 @@ public partial class Comment : System.Web.UI.Page //只有在后台代码文件�
     protected void Button1_Click(object sender, EventArgs e)
     {
 
-        if (TextBox2.Text.ToString() != (string)Session["CheckCode"])
+        if (TextBox2.Text != (string)Session["CheckCode"])
         {
             Response.Write("<script>alert('验证码不对！');</script>");
         }
@@ -116,8 +116,8 @@ public partial class Comment : System.Web.UI.Page //只有在后台代码文件�
             {
                 string id = int.Parse(Request.QueryString["id"]).ToString();
 
-                string username = repHtml(FilterBadWords(TextBox1.Text.ToString()));
-                string content = repHtml(FilterBadWords(TextBox3.Text.ToString()));
+                string username = repHtml(FilterBadWords(TextBox1.Text));
+                string content = repHtml(FilterBadWords(TextBox3.Text));
                 //获取用户IP
 
                 string ip = Request.UserHostAddress;
@@ -129,7 +129,7 @@ public partial class Comment : System.Web.UI.Page //只有在后台代码文件�
             }
             catch (Exception ex)
             {
-                Response.Write("<script>alert('提示：" + ex.Message.ToString().Replace("'", "\\'") + "');</script>");
+                Response.Write("<script>alert('提示：" + ex.Message.Replace("'", "\\'") + "');</script>");
             }
             finally
             {

@@ -14,7 +14,7 @@ public partial class admin_add_news : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        Page.Title = "添加文章-"+DataAccess.web_name.ToString();
+        Page.Title = "添加文章-"+DataAccess.web_name;
         login.RequireAdminSession();
         if (!IsPostBack)
         {
@@ -111,7 +111,7 @@ public partial class admin_add_news : System.Web.UI.Page
         {
             try
             {
-                string type = Path.GetExtension(FileUpload1.FileName).ToString().ToLower();
+                string type = Path.GetExtension(FileUpload1.FileName).ToLower();
                 DateTime dd = DateTime.Now;
                 string name = dd.ToString("yyyyMMddHHmmss") + type;
                 if (type == ".jpg"
@@ -132,7 +132,7 @@ public partial class admin_add_news : System.Web.UI.Page
             }
             catch (Exception ex)
             {
-                Label1.Text = "发生错误：" + ex.Message.ToString();
+                Label1.Text = "发生错误：" + ex.Message;
             }
         }
         else

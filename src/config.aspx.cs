@@ -13,7 +13,7 @@ public partial class config : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        Page.Title = "网站配置-"+DataAccess.web_name.ToString();
+        Page.Title = "网站配置-"+DataAccess.web_name;
         login.RequireAdminSession();
         if (!IsPostBack)
         {

@@ -13,7 +13,7 @@ public partial class admin_link : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        Page.Title = "友情连接-"+DataAccess.web_name.ToString();
+        Page.Title = "友情连接-"+DataAccess.web_name;
         login.RequireAdminSession();
         if (!IsPostBack)
         {
@@ -58,7 +58,7 @@ public partial class admin_link : System.Web.UI.Page
 
             try
             {
-                string type = Path.GetExtension(FileUpload1.FileName).ToString().ToLower();
+                string type = Path.GetExtension(FileUpload1.FileName).ToLower();
                 DateTime dd = DateTime.Now;
                 string name = dd.ToString("yyyyMMddHHmmss") + type;
                 if (type == ".jpg"
@@ -77,7 +77,7 @@ public partial class admin_link : System.Web.UI.Page
             }
             catch (Exception ex)
             {
-                Label1.Text = "发生错误：" + ex.Message.ToString();
+                Label1.Text = "发生错误：" + ex.Message;
             }
         }
         else

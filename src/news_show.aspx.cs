@@ -135,7 +135,7 @@ public partial class news_show : System.Web.UI.Page //只有在后台代码文�
 
         string newsCount = "select Count(ID) As newsid from Comment Where newsid='" + id + "'";
 
-        string newsid = TotalArticle(newsCount).ToString();
+        string newsid = TotalArticle(newsCount);
         int count = System.Convert.ToInt32(newsid);
 
         if (count > 5)
@@ -218,7 +218,7 @@ public partial class news_show : System.Web.UI.Page //只有在后台代码文�
     //发表评论
     protected void Button1_Click(object sender, EventArgs e)
     {
-        if (TextBox2.Text.ToString() != (string)Session["CheckCode"])
+        if (TextBox2.Text != (string)Session["CheckCode"])
         {
             Response.Write("<script>alert('验证码不对！');</script>");
         }
@@ -229,8 +229,8 @@ public partial class news_show : System.Web.UI.Page //只有在后台代码文�
 
                 string id = int.Parse(Request.QueryString["id"]).ToString();
 
-                string username = repHtml(FilterBadWords(TextBox1.Text.ToString()));
-                string content = repHtml(FilterBadWords(TextBox3.Text.ToString()));
+                string username = repHtml(FilterBadWords(TextBox1.Text));
+                string content = repHtml(FilterBadWords(TextBox3.Text));
                 //获取用户IP
 
                 string ip = Request.UserHostAddress;
@@ -242,7 +242,7 @@ public partial class news_show : System.Web.UI.Page //只有在后台代码文�
             }
             catch (Exception ex)
             {
-                Response.Write("<script>alert('提示：" + ex.Message.ToString().Replace("'", "\\'") + "');</script>");
+                Response.Write("<script>alert('提示：" + ex.Message.Replace("'", "\\'") + "');</script>");
             }
             finally
             {

@@ -13,7 +13,7 @@ public partial class admin_pass : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        Page.Title = "管理密码-"+DataAccess.web_name.ToString();
+        Page.Title = "管理密码-"+DataAccess.web_name;
         login.RequireAdminSession();
         if (!IsPostBack)
         {

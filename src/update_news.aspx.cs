@@ -17,7 +17,7 @@ public partial class admin_update_news : System.Web.UI.Page
         login.RequireAdminSession();
         if (!IsPostBack)
         {
-            Page.Title = "修改文章-"+DataAccess.web_name.ToString();
+            Page.Title = "修改文章-"+DataAccess.web_name;
             if(Request.QueryString["id"]==null)
             {Response.Write("<script>alert('ID传输错误！');location.href='admin_index.aspx';</script>");}
             else
@@ -121,7 +121,7 @@ public partial class admin_update_news : System.Web.UI.Page
         {
             try
             {
-                string type = Path.GetExtension(FileUpload1.FileName).ToString().ToLower();
+                string type = Path.GetExtension(FileUpload1.FileName).ToLower();
                 DateTime dd = DateTime.Now;
                 string name = dd.ToString("yyyyMMddHHmmss") + type;
                 if (type == ".jpg"
@@ -142,7 +142,7 @@ public partial class admin_update_news : System.Web.UI.Page
             }
             catch (Exception ex)
             {
-                Label1.Text = "发生错误：" + ex.Message.ToString();
+                Label1.Text = "发生错误：" + ex.Message;
             }
         }
         else

@@ -81,14 +81,12 @@ public class query : System.Web.UI.Page
         pds.AllowPaging = true;
 
         int totalcount = pds.DataSourceCount;//记录总数
-        string Pjs = totalcount.ToString();
         pds.PageSize = 5;//页面条数
 
         int totalpage = pds.PageCount;//页码总数
-        string Njs = totalpage.ToString();
 
-        Label2.Text = "(共" + Njs + "页，";
-        Label3.Text = Pjs + "条)";
+        Label2.Text = "(共" + totalpage + "页，";
+        Label3.Text = totalcount + "条)";
 
         int CurrentPage;
         if (!int.TryParse(Request.QueryString["Page"], out CurrentPage) || CurrentPage < 1)
@@ -111,7 +109,7 @@ public class query : System.Web.UI.Page
         }
         if (!pds.IsLastPage)
         {
-            Hyperlink4.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + nid + "&Page=" + Njs + "";
+            Hyperlink4.NavigateUrl = Request.CurrentExecutionFilePath + "?id=" + Convert.ToInt32(Request.QueryString["id"]) + "&nid=" + nid + "&Page=" + totalpage + "";
         }
         GridView1.DataSource = pds;
         GridView1.DataBind();
