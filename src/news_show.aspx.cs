@@ -69,7 +69,7 @@ public partial class news_show : System.Web.UI.Page //只有在后台代码文�
              if (!IsPostBack)
              {
                  bind1();//数据绑定
-                 bind2();//浏览数加1
+                 AddHit();//浏览数加1
                  ShowNextArticle();//下一篇
                  ShowPreviousArticle();//上一篇
                  //推荐新闻
@@ -99,7 +99,7 @@ public partial class news_show : System.Web.UI.Page //只有在后台代码文�
     /// 浏览数加1
     /// </summary>
 
-    private void bind2()
+    private void AddHit()
     {
         string strsql = "update news set hklick=hklick + 1 where id = " + newsId;
         DataAccess.Dsql(strsql);
